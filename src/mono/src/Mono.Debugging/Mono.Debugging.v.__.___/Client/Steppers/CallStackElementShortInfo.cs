@@ -1,0 +1,25 @@
+using JetBrains.Annotations;
+
+namespace Mono.Debugging.Client.Steppers
+{
+    public class CallStackElementShortInfo
+    {
+        public uint MetadataToken { get; }
+        public uint IlOffset { get; }
+        [CanBeNull]
+        public string Identifier { get; }
+
+        public CallStackElementShortInfo(uint metadataToken, uint ilOffset, [CanBeNull] string identifier)
+        {
+            MetadataToken = metadataToken;
+            IlOffset = ilOffset;
+            Identifier = identifier;
+        }
+
+
+        public override string ToString()
+        {
+            return $"Token: {MetadataToken}, Offset: {IlOffset}, Name: {Identifier}";
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using JetBrains.Annotations;
+
+namespace Mono.Debugging.Client.TasksView.Nodes.Execution
+{
+  public class NoFrameExecutionInfo : ITasksViewNodeExecutionInfo
+  {
+    public NoFrameExecutionInfo(
+      Guid? mvid,
+      uint? methodToken,
+      [NotNull] string methodQualifiedName,
+      bool isUserCode)
+    {
+      Mvid = mvid;
+      MethodToken = methodToken;
+      MethodQualifiedName = methodQualifiedName;
+      IsUserCode = isUserCode;
+    }
+
+    public Guid? Mvid { get; }
+    public uint? MethodToken { get; }
+    [NotNull]
+    public string MethodQualifiedName { get; }
+    public bool IsUserCode { get; }
+  }
+}
