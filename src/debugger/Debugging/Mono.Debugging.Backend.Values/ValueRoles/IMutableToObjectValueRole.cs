@@ -1,0 +1,7 @@
+namespace Mono.Debugging.Backend.Values.ValueRoles
+{
+    public interface IMutableToObjectValueRole
+    {
+        IObjectValueRole ToObject();
+    }
+}

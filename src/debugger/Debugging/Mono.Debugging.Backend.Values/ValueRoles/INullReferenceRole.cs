@@ -1,0 +1,6 @@
+namespace Mono.Debugging.Backend.Values.ValueRoles
+{
+    public interface INullReferenceRole<TValue> : IValueRole<TValue>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mono.Debugging.Client.CallStacks
+{
+    public interface ICallStack
+    {
+        IStackFrame TopFrame { get; }
+    }
+}

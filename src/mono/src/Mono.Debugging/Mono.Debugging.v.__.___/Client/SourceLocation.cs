@@ -1,0 +1,6 @@
+namespace Mono.Debugging.Client
+{
+    public class SourceLocation
+    {
+    }
+}

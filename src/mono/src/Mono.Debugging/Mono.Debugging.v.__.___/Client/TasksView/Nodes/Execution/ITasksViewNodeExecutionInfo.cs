@@ -1,0 +1,6 @@
+namespace Mono.Debugging.Client.TasksView.Nodes.Execution
+{
+  public interface ITasksViewNodeExecutionInfo
+  {
+  }
+}

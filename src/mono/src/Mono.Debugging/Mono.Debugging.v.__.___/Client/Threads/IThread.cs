@@ -1,0 +1,7 @@
+namespace Mono.Debugging.Client.Threads
+{
+    public interface IThread
+    {
+        long Id { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mono.Debugging.Client.Values.DelegateSubscribers
+{
+    public struct DelegateSourceInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mono.Debugging.Client.Values.Render
+{
+    public interface IPresentationOptions
+    {
+    }
+}

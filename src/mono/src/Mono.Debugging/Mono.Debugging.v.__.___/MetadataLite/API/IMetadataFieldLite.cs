@@ -1,0 +1,7 @@
+namespace Mono.Debugging.MetadataLite.API
+{
+    public interface IMetadataFieldLite
+    {
+        string Name { get; }
+    }
+}

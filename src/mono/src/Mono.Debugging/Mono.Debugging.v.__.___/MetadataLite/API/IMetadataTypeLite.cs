@@ -1,0 +1,9 @@
+namespace Mono.Debugging.MetadataLite.API
+{
+    public interface IMetadataTypeLite
+    {
+        string ShortName { get; }
+
+        IMetadataMethodLite[] GetMethods();
+    }
+}

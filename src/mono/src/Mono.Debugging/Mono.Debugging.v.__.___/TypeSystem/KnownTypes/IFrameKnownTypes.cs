@@ -1,0 +1,8 @@
+namespace Mono.Debugging.TypeSystem.KnownTypes
+{
+    public interface IFrameKnownTypes
+    {
+        /// <summary>System.Array</summary>
+        IKnownType Array { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mono.Debugging.TypeSystem.KnownTypes
+{
+    public interface IKnownType
+    {
+        IReifiedType ReifiedType { get; }
+    }
+}
