@@ -35,7 +35,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
             where TValue : class
         {
             return GetInstanceFieldReference(role, names, searchInBases) ??
-                   throw new InvalidOperationException($"The requested field with names: {names} was not found");
+                   throw new InvalidOperationException($"The requested field with names: {string.Join(", ", names)} was not found");
         }
 
         public static IFieldValueReference<TValue> GetInstanceFieldReference<TValue>([NotNull] this IObjectValueRole<TValue> role, string name,
