@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using JetBrains.Util;
+using Mono.Debugging.Autofac;
 using Mono.Debugging.Backend.Threads;
 using Mono.Debugging.Client;
 using Mono.Debugging.Client.CallStacks;
@@ -100,5 +102,14 @@ namespace Debuggee
     public class DebuggeeSession : IDebuggerSession
     {
         public Mono.Debugging.Client.Threads.IThread ActiveThread { get; set; }
+    }
+
+    /// <summary>The backend's smart step into, closed over its own types.</summary>
+    [DebuggerSessionComponent]
+    public class DebuggeeSmartStepIntoHandler : SmartStepIntoHandler<DebuggeeThread, DebuggeeAfterStepState, DebuggeeStepContext>
+    {
+        public DebuggeeSmartStepIntoHandler(IDebuggerSession session, ILogger logger) : base(session, logger)
+        {
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace Mono.Debugging.Tests
             public bool ShouldStepThrough(DebuggeeAfterStepState state) => true;
         }
 
-        private static IContainer CreateSession(Action<ContainerBuilder> register = null)
+        internal static IContainer CreateSession(Action<ContainerBuilder> register = null)
         {
             var builder = new ContainerBuilder();
             builder.RegisterDebuggerSessionComponents(typeof(StepHandleResult).Assembly, typeof(DebuggeeThread).Assembly);
