@@ -82,7 +82,7 @@ namespace Debuggee
         public override bool ContinueOnStepIn() => myThread.NotifiedCrossThreadDependency;
 
         public override bool ShouldStepThrough() =>
-            myThread.TopFrame is DebuggeeFrame top && top.Method.IsDefined(typeof(DebuggerStepThroughAttribute), false);
+            myThread.Frames.FirstOrDefault() is DebuggeeFrame top && top.Method.IsDefined(typeof(DebuggerStepThroughAttribute), false);
 
         public override long GetThreadId() => myThread.Id;
 
@@ -95,8 +95,9 @@ namespace Debuggee
         public override DebuggeeStepContext CreateStepContext() => new DebuggeeStepContext(myThread);
 
         public override string GetMethodPositionPresentation() =>
-            myThread.Frames.Select(frame => $"{frame.Method.DeclaringType?.Name}.{frame.Method.Name}:IL_{frame.IlOffset:X4}")
-                .FirstOrDefault() ?? "<no frames>";
+            myThread.Frames.FirstOrDefault() is DebuggeeFrame top
+                ? $"{top.Method.DeclaringType?.Name}.{top.Method.Name}:IL_{top.IlOffset:X4}"
+                : "<no frames>";
     }
 
     public class DebuggeeSession : IDebuggerSession
