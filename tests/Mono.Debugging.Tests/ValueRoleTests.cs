@@ -28,6 +28,10 @@ namespace Mono.Debugging.Tests
             public int Bite() => 2;
         }
 
+        private class Puppy : Dog
+        {
+        }
+
         private struct Triple
         {
             public int X, Y, Z;
@@ -49,6 +53,8 @@ namespace Mono.Debugging.Tests
             Assert.Equal("collie", Read(dog.GetInstanceFieldReference(new[] { "Breed", "Tail" })));
             Assert.Equal("rex", Read(dog.GetInstancePropertyReference("Name", true)));
             Assert.Null(dog.GetInstancePropertyReference("Name"));
+            Assert.Equal(new object[] { "woof", "rex" },
+                myServices.ObjectRole(new Puppy()).GetInstancePropertyReferences(p => p.Name != "Mood", true).Select(Read));
             Assert.Equal(5, Read(dog.GetInstanceMethodInvocationReference(m => m.Name == "Add", Value(2), Value(3))));
             Assert.Equal("hi", Read(dog.GetInstanceMethodInvocationReference(m => m.Name == "Echo",
                 new IMetadataTypeLite[] { new ReflectionType(typeof(string)) }, Value("hi"))));

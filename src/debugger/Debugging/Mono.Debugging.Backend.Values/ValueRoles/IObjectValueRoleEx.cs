@@ -55,7 +55,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
             var baseRole = role.Base;
             return baseRole == null
                 ? role.GetInstancePropertyReferences(filter)
-                : role.GetInstancePropertyReferences(filter).Concat(baseRole.GetInstancePropertyReferences(filter));
+                : role.GetInstancePropertyReferences(filter).Concat(baseRole.GetInstancePropertyReferences(filter, true));
         }
 
         [CanBeNull]
