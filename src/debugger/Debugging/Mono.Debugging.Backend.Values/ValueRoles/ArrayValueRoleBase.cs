@@ -42,8 +42,7 @@ namespace Mono.Debugging.Backend.Values.ValueRoles
 
             for (var absoluteIndex = 0; absoluteIndex < elementsCount; absoluteIndex++)
             {
-                var absoluteIndexCopy = absoluteIndex;
-                yield return GetElementReference(absoluteIndexCopy);
+                yield return GetElementReference(absoluteIndex);
             }
         }
 
